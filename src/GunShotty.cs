@@ -1,0 +1,46 @@
+using GARDAVEL.Helper;
+using UnityEngine;
+
+/// <summary>
+/// Each press fires one bullet from every fire point, and each pellet costs one round.
+/// </summary>
+public class GunShotty : GunBase
+{
+    [SerializeField] Transform[] m_FirePoints;
+    public override void HoldFiring()
+    {
+    }
+
+    public override void StartFiring()
+    {
+        if (m_Equipped)
+        {
+            // Needs only one round to start, so one volley can leave ammo negative, e.g. 2 rounds
+            // with 5 fire points ends at -3.
+            if (m_Ammo > 0)
+            {
+                foreach (Transform firePoint in m_FirePoints)
+                {
+                    GameObject bullet = SpawnBullet(firePoint);
+                    if (bullet != null)
+                    {
+                        m_Ammo -= 1;
+                        MonoSingleton<GameUI>.Instance.AmmoCount(m_Ammo, m_AmmoMax);
+                    }
+                }
+                // Plays one shot sound per volley from the first fire point, which requires at
+                // least one fire point.
+                MonoSingleton<SoundManager>.Instance.PlayOneShotAtLocation(m_FirePoints[0].position, m_Gunshot, "SFX");
+            }
+            else
+            {
+                MonoSingleton<SoundManager>.Instance.PlayOneShotAtLocation(m_FirePoints[0].position, m_Click, "SFX");
+            }
+        }
+    }
+
+    public override void StopFiring()
+    {
+
+    }
+}
