@@ -16,7 +16,7 @@ public class Enemy : MonoBehaviour, IDamageable
     float m_CurrentHealth;
     [SerializeField] AudioClip m_FireSound;
 
-    GameObject m_ExplosionParticle;
+    [SerializeField] GameObject m_ExplosionParticle;
     SpriteRenderer[] m_SpriteRenderer;
 
     protected virtual void Start()
