@@ -1,0 +1,257 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// One test a job of JOBS.md, played through the example's scenes and commands.
+/// </summary>
+public class JobTests
+{
+    [Fact]
+    public void MenuPanelsOpenAndCloseAndQuitEnds()
+    {
+        Play.Menu();
+        MainMenu menu = GameObject.Find("MainMenu").GetComponent<MainMenu>();
+        Play.Do("HowToPlay");
+        Assert.True(menu.m_HowToPlay.activeSelf);
+        Assert.False(menu.m_Buttons.activeSelf);
+        Play.Do("ReturnToMenu", "Settings");
+        Assert.True(menu.m_Settings.activeSelf);
+        Assert.False(menu.m_HowToPlay.activeSelf);
+        Play.Do("ReturnToMenu");
+        Assert.True(menu.m_Buttons.activeSelf);
+        Assert.False(menu.m_Settings.activeSelf);
+        Play.Do("Quit");
+        Assert.True(Game.Quit);
+    }
+
+    [Fact]
+    public void VolumeSlidersStartAtTheMixerAndSetIt()
+    {
+        Play.Menu();
+        Scenes.Mixer.SetFloat("SFX", -20);
+        Play.Do("wait 1", "Settings");
+        MainMenu menu = GameObject.Find("MainMenu").GetComponent<MainMenu>();
+        Assert.Equal(-20, menu.m_SFX.value);
+        Assert.Equal(0, menu.m_BGM.value);
+        Play.Do("bgm -5");
+        Scenes.Mixer.GetFloat("Music", out float music);
+        Assert.Equal(-5, music);
+    }
+
+    [Fact]
+    public void NewGameLoadsTheFirstLevelBehindTheLoadScreen()
+    {
+        Play.Menu();
+        Play.Do("Play", "wait 1");
+        Assert.Equal(new[] { "Managers" }, Play.Scenes);
+        Image loadScreen = GameObject.Find("LoadScreen").GetComponent<Image>();
+        Assert.Equal(Color.black, loadScreen.color);
+        while (Play.Player == null)
+            Play.Do("wait 1");
+        Assert.Equal(new Vector3(0, 1.5f, 0), Play.Player.transform.position);
+        Assert.Equal(new[] { "Managers", "Level0", "GameUI", "Camera", "Player" }, Play.Scenes);
+        Play.Do("wait 10");
+        Assert.False(loadScreen.gameObject.activeSelf);
+        Assert.True(Play.Gun("Pistol").activeSelf);
+        Assert.False(Play.Gun("Auto").activeSelf);
+        Assert.Equal(1.5f, GameObject.Find("Slot1").transform.localScale.x);
+    }
+
+    [Fact]
+    public void ExitSwapsInTheNextLevelAndTheLastReturnsToTheMenu()
+    {
+        GameObject first = Play.Level();
+        Play.Do("Fire 1", "Fire 0", "wait 2");
+        GameObject bullet = Play.Active("Bullet(Clone)").Single();
+        Play.Teleport(38, 1);
+        Play.Do("wait 60");
+        Assert.Equal(new[] { "Managers", "GameUI", "Camera", "Level1", "Player" }, Play.Scenes);
+        Assert.False(bullet.activeSelf);
+        Assert.Equal("ObjectPooler", bullet.transform.parent.gameObject.name);
+        Assert.True(first == null);
+        Assert.Equal(0, Play.Player.transform.position.x);
+        Play.Teleport(38, 1);
+        Play.Do("wait 60");
+        Assert.Equal(new[] { "MainMenu" }, Play.Scenes);
+    }
+
+    [Fact]
+    public void DeathReloadsTheSameLevel()
+    {
+        GameObject first = Play.Level();
+        first.GetComponent<IDamageable>().ApplyDamage(3);
+        Play.Do("wait 60");
+        Assert.True(first == null);
+        Assert.Equal(new[] { "Managers", "GameUI", "Camera", "Level0", "Player" }, Play.Scenes);
+        Assert.NotNull(Play.Player);
+    }
+
+    [Fact]
+    public void RunIsCappedBrakesOnTheGroundAndFlips()
+    {
+        GameObject player = Play.Level();
+        Rigidbody2D body = player.GetComponent<Rigidbody2D>();
+        Play.Do("Move 1 0", "wait 10");
+        Assert.Equal(6, body.velocity.x);
+        Assert.Equal("Move", player.GetComponent<Animator>().lastTrigger);
+        Play.Do("Move 0 0", "wait 2");
+        Assert.Equal(4, body.velocity.x, 3);
+        Play.Do("wait 5");
+        Assert.Equal(0, body.velocity.x);
+        Assert.Equal("Idle", player.GetComponent<Animator>().lastTrigger);
+        Play.Do("Move -1 0", "wait 1");
+        Assert.True(player.GetComponent<SpriteRenderer>().flipX);
+        Assert.True(body.velocity.x < 0);
+    }
+
+    [Fact]
+    public void JumpIsHigherWhileHeldAndLands()
+    {
+        GameObject player = Play.Level();
+        Play.Do("Jump 1", "wait 1", "Jump 0", "wait 30");
+        float tapped = player.transform.position.y;
+        Play.Do("wait 60", "Jump 1", "wait 30");
+        Assert.True(player.transform.position.y > tapped + 0.1f);
+        Assert.Equal(2, player.GetComponent<Rigidbody2D>().gravityScale);
+        Play.Do("Jump 0", "wait 60");
+        Assert.Equal(1, player.transform.position.y, 2);
+        Assert.Equal("Idle", player.GetComponent<Animator>().lastTrigger);
+    }
+
+    [Fact]
+    public void CoyoteJumpJustAfterLeavingAnEdge()
+    {
+        GameObject player = Play.Level();
+        Play.Teleport(-6, 7.5f);
+        Rigidbody2D body = player.GetComponent<Rigidbody2D>();
+        Play.Do("wait 30", "Move 1 0");
+        for (int i = 0; i < 30 && body.velocity.y >= 0; i++)
+            Play.Do("wait 1");
+        Assert.True(body.velocity.y < 0);
+        Play.Do("Jump 1", "wait 1");
+        Assert.True(body.velocity.y > 0);
+    }
+
+    [Fact]
+    public void DashHidesThePlayerOnTheDashLayerAndPutsTheGunsAway()
+    {
+        GameObject player = Play.Level();
+        Play.Do("Move 1 0", "wait 1", "Move 0 0", "Dash 1", "wait 2");
+        Assert.Equal(Color.clear, player.GetComponent<SpriteRenderer>().color);
+        Assert.Equal(LayerMask.NameToLayer("PlayerDash"), player.layer);
+        Assert.Equal(15, player.GetComponent<Rigidbody2D>().velocity.x);
+        Assert.False(Play.Gun("Pistol").activeSelf);
+        Assert.Contains(Play.Active("AudioOneShot(Clone)"), a => a.GetComponent<AudioSource>().clip.name == "Dash");
+        Play.Do("Dash 0", "wait 10");
+        Assert.Equal(Color.white, player.GetComponent<SpriteRenderer>().color);
+        Assert.Equal(LayerMask.NameToLayer("PlayerNormal"), player.layer);
+        Assert.True(Play.Gun("Pistol").activeSelf);
+        Play.Do("wait 30", "Dash 1", "wait 2");
+        Assert.Equal(Color.clear, player.GetComponent<SpriteRenderer>().color);
+    }
+
+    [Fact]
+    public void WallGrabHangsSlidesJumpsAwayAndLetsGo()
+    {
+        GameObject player = Play.Level();
+        Rigidbody2D body = player.GetComponent<Rigidbody2D>();
+        Play.Teleport(-4.9f, 4);
+        Play.Do("Move -1 0", "wait 3");
+        Assert.Equal("Wall", player.GetComponent<Animator>().lastTrigger);
+        float grabbed = player.transform.position.y;
+        Play.Do("wait 15");
+        Assert.Equal(grabbed, player.transform.position.y, 2);
+        Play.Do("Move 0 -1", "wait 10");
+        Assert.True(player.transform.position.y < grabbed - 0.5f);
+        Play.Do("Jump 1", "wait 1");
+        Assert.True(body.velocity.x > 0 && body.velocity.y > 0);
+
+        Play.Teleport(-4.9f, 4);
+        Play.Do("Jump 0", "Move -1 0", "wait 3", "Move 1 0", "wait 25");
+        Assert.Equal("Jump", player.GetComponent<Animator>().lastTrigger);
+        Assert.True(player.transform.position.x > -4.8f);
+    }
+
+    [Fact]
+    public void UnlockedGunsShowInTheHudAndEquipSwitchesToThem()
+    {
+        Play.Level();
+        Assert.Equal("Pistol", GameObject.Find("Slot1").transform.Find("Gun").GetComponent<Image>().sprite.name);
+        Assert.Equal("Auto", GameObject.Find("Slot2").transform.Find("Gun").GetComponent<Image>().sprite.name);
+        Assert.Null(GameObject.Find("Slot3").transform.Find("Gun").GetComponent<Image>().sprite);
+        Play.Do("Fire 1", "Fire 0", "EquipGun2");
+        Assert.True(Play.Gun("Auto").activeSelf);
+        Assert.False(Play.Gun("Pistol").activeSelf);
+        Assert.Equal(1.5f, GameObject.Find("Slot2").transform.localScale.x);
+        Assert.Equal(1, GameObject.Find("Slot1").transform.localScale.x);
+        Assert.Equal(300, ((RectTransform)GameObject.Find("AmmoBar").transform).offsetMin.x);
+        Play.Do("EquipGun3");
+        Assert.False(Play.Gun("Shotgun").activeSelf);
+        Assert.Equal(1.5f, GameObject.Find("Slot2").transform.localScale.x);
+    }
+
+    [Fact]
+    public void EachGunFiresItsWayAndSpendsAmmo()
+    {
+        Play.Level();
+        RectTransform ammoBar = (RectTransform)GameObject.Find("AmmoBar").transform;
+        Play.Do("Fire 1", "wait 10");
+        Assert.Single(Play.Active("Bullet(Clone)"));
+        Assert.Equal(275, ammoBar.offsetMin.x);
+        Play.Do("Fire 0", "EquipGun2", "Fire 1", "wait 49", "Fire 0");
+        Assert.Equal(11, Play.Active("Bullet(Clone)").Length);
+        Assert.Equal(200, ammoBar.offsetMin.x, 3);
+        Play.Gun("Shotgun").GetComponent<GunShotty>().Set("m_IsUnlocked", true);
+        Play.Do("EquipGun3", "Fire 1", "Fire 0");
+        Assert.Equal(14, Play.Active("Bullet(Clone)").Length);
+        Assert.Equal(300 * 5 / 8f, ammoBar.offsetMin.x, 3);
+    }
+
+    [Fact]
+    public void AimTurnsTheGunHolderAndFlipsTheGun()
+    {
+        GameObject player = Play.Level();
+        Play.Do("AimController -1 0");
+        Assert.Equal(180, player.transform.GetChild(0).rotation.eulerAngles.z, 3);
+        Assert.True(Play.Gun("Pistol").GetComponent<SpriteRenderer>().flipY);
+        Play.Do("AimController 0.1 0.1");
+        Assert.Equal(180, player.transform.GetChild(0).rotation.eulerAngles.z, 3);
+        Play.Do("AimMouse 960 1040");
+        Assert.Equal(90, player.transform.GetChild(0).rotation.eulerAngles.z, 3);
+        Play.Do("AimMouse 1060 540");
+        Assert.Equal(0, player.transform.GetChild(0).rotation.eulerAngles.z, 3);
+        Assert.False(Play.Gun("Pistol").GetComponent<SpriteRenderer>().flipY);
+    }
+
+    [Fact]
+    public void SpentBulletIsPickedUpForOneRoundAndGoesBackToThePool()
+    {
+        GameObject player = Play.Level();
+        RectTransform ammoBar = (RectTransform)GameObject.Find("AmmoBar").transform;
+        Play.Do("Fire 1", "Fire 0", "wait 60");
+        GameObject bullet = Play.Active("Bullet(Clone)").Single();
+        Assert.Equal("SpentBullet", bullet.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal(LayerMask.NameToLayer("BulletIgnore"), bullet.layer);
+        Assert.Equal(0.1f, bullet.transform.position.y, 2);
+        Play.Do("Move 1 0", "wait 120");
+        Assert.False(bullet.activeSelf);
+        Assert.Equal("ObjectPooler", bullet.transform.parent.gameObject.name);
+        Assert.Equal(300, ammoBar.offsetMin.x);
+    }
+
+    [Fact]
+    public void PoolHandsOutTakesBackAndRunsOut()
+    {
+        Play.Level();
+        GameObject bullet = ObjectPooler.Instance.GetPooledObject("Bullet");
+        Assert.False(bullet.activeSelf);
+        Assert.True(bullet.GetComponent<PooledObject>().Active);
+        ObjectPooler.Instance.RecycleObject(bullet);
+        Assert.Same(bullet, ObjectPooler.Instance.GetPooledObject("Bullet"));
+        for (int i = 1; i < 30; i++)
+            Assert.NotNull(ObjectPooler.Instance.GetPooledObject("Bullet"));
+        Assert.Null(ObjectPooler.Instance.GetPooledObject("Bullet"));
+    }
+}
