@@ -34,11 +34,12 @@ public class Door : MonoBehaviour
         {
             m_Door.localPosition = Vector3.Lerp(Vector3.zero, m_OpenPos, timer);
             yield return new WaitForEndOfFrame();
-            // Progress rises by deltaTime / m_OpenTime, e.g. 0.5 s gives 2 per second; clamping
-            // lets the last pass of the loop place the door exactly at its end.
+            // Progress rises by deltaTime / m_OpenTime, e.g. 0.5 s gives 2 per second.
             timer += Time.deltaTime / m_OpenTime;
             timer = Mathf.Min(timer, 1f);
         }
+        // The loop ends before placing the last step, so the door is set at its end here.
+        m_Door.localPosition = m_OpenPos;
         m_Animating = false;
         // Clearing the handle lets the next trigger entry start another opening.
         m_OpenRoutine = null;
@@ -62,6 +63,7 @@ public class Door : MonoBehaviour
             timer += Time.deltaTime / m_OpenTime;
             timer = Mathf.Min(timer, 1f);
         }
+        m_Door.localPosition = Vector3.zero;
         m_Animating = false;
         m_CloseRoutine = null;
     }
