@@ -254,4 +254,119 @@ public class JobTests
             Assert.NotNull(ObjectPooler.Instance.GetPooledObject("Bullet"));
         Assert.Null(ObjectPooler.Instance.GetPooledObject("Bullet"));
     }
+
+    [Fact]
+    public void HitEnemyFlashesYellowAndDiesBelowZeroWithAnExplosion()
+    {
+        Play.Level();
+        GameObject turret = GameObject.Find("Turret");
+        Play.Teleport(15, 1);
+        Play.Do("AimController 0 1", "Fire 1", "Fire 0");
+        bool flashed = false;
+        for (int i = 0; i < 20; i++)
+        {
+            Play.Do("wait 1");
+            flashed |= turret.GetComponent<SpriteRenderer>().color.b < 1;
+        }
+        Assert.True(flashed);
+        Assert.Equal(2, Play.Field<float>(turret.GetComponent<Turret>(), "m_CurrentHealth"));
+        Play.Do("Fire 1", "Fire 0", "wait 2", "Fire 1", "Fire 0", "wait 2", "Fire 1", "Fire 0", "wait 20");
+        Assert.True(turret == null);
+        Assert.Single(Play.Active("Explosion(Clone)"));
+    }
+
+    [Fact]
+    public void TurretFansItsBarrelsSweepsAndItsBulletsHurtThePlayer()
+    {
+        GameObject player = Play.Level();
+        Transform rotatePoint = GameObject.Find("RotatePoint").transform;
+        Assert.Equal(new[] { 270f, 240f, 300f }, Enumerable.Range(0, 3).Select(i => (float)System.Math.Round((Quaternion.Inverse(rotatePoint.rotation) * rotatePoint.GetChild(i).rotation).eulerAngles.z)));
+        float angle = rotatePoint.rotation.eulerAngles.z;
+        Play.Do("wait 10");
+        Assert.NotEqual(angle, rotatePoint.rotation.eulerAngles.z);
+        GameObject[] volley = Play.Active("EnemyBullet(Clone)");
+        Assert.Equal(3, volley.Length);
+        Play.Teleport(volley[0].transform.position.x, volley[0].transform.position.y);
+        Play.Do("wait 1");
+        Assert.False(volley[0].activeSelf);
+        Assert.Equal(2, Play.Field<float>(player.GetComponent<Player>(), "m_PlayerHealth"));
+    }
+
+    [Fact]
+    public void ChaserChargesTheSeenPlayerHurtsOnContactAndStopsAtTheLastSeenPoint()
+    {
+        GameObject player = Play.Level();
+        GameObject chaser = GameObject.Find("ChaseMan");
+        Play.Teleport(17, 1);
+        Play.Do("wait 1");
+        Assert.Equal("StartChase", chaser.GetComponent<Animator>().lastTrigger);
+        Assert.Equal(new Vector2(-3, 0), chaser.GetComponent<Rigidbody2D>().velocity);
+        for (int i = 0; i < 100 && Play.Field<float>(player.GetComponent<Player>(), "m_PlayerHealth") == 3; i++)
+            Play.Do("wait 1");
+        Assert.Equal(2, Play.Field<float>(player.GetComponent<Player>(), "m_PlayerHealth"));
+        Assert.Equal(1, chaser.transform.position.x - player.transform.position.x, 1);
+        float lastSeen = player.transform.position.x;
+        Play.Teleport(3, 1);
+        Play.Do("wait 60");
+        Assert.Equal("EndChase", chaser.GetComponent<Animator>().lastTrigger);
+        Assert.Equal(Vector2.zero, chaser.GetComponent<Rigidbody2D>().velocity);
+        Assert.True(System.Math.Abs(chaser.transform.position.x - lastSeen) < 1);
+    }
+
+    [Fact]
+    public void TrapKillsThePlayerAndRemovesBullets()
+    {
+        GameObject player = Play.Level();
+        Play.Teleport(28.6f, 1);
+        Play.Do("AimController 1 -0.3", "Fire 1", "Fire 0", "wait 10");
+        Assert.Empty(Play.Active("Bullet(Clone)"));
+        Play.Teleport(30, 1.5f);
+        Play.Do("wait 60");
+        Assert.True(player == null);
+        Assert.NotNull(Play.Player);
+    }
+
+    [Fact]
+    public void DoorSlidesOpenForThePlayerAndShutBehind()
+    {
+        Play.Level();
+        Transform panel = GameObject.Find("Panel").transform;
+        SpriteRenderer light = GameObject.Find("Light").GetComponent<SpriteRenderer>();
+        Play.Teleport(8, 1);
+        Play.Do("wait 40");
+        Assert.Equal(new Vector3(0, 3.5f, 0), panel.localPosition);
+        Assert.Equal("DoorOpen", light.sprite.name);
+        Play.Teleport(3, 1);
+        Play.Do("wait 40");
+        Assert.Equal(Vector3.zero, panel.localPosition);
+        Assert.Equal("DoorClosed", light.sprite.name);
+    }
+
+    [Fact]
+    public void CameraFollowsThePlayerAndFindsTheNewOneAfterAReload()
+    {
+        GameObject player = Play.Level();
+        Transform camera = GameObject.Find("Camera").transform;
+        Play.Do("Move 1 0", "wait 10");
+        Assert.True(Vector2.Distance(player.transform.position, camera.position) < 0.2f);
+        Assert.Equal(-10, camera.position.z);
+        player.GetComponent<IDamageable>().ApplyDamage(3);
+        Play.Do("wait 60");
+        Assert.True(Vector2.Distance(Play.Player.transform.position, camera.position) < 0.2f);
+    }
+
+    [Fact]
+    public void OneShotPlaysAtItsPlaceThroughItsGroupAndGoesBackToThePool()
+    {
+        Play.Level();
+        Play.Do("Fire 1");
+        GameObject oneShot = Play.Active("AudioOneShot(Clone)").Single(a => a.GetComponent<AudioSource>().clip.name == "PistolShot");
+        AudioSource source = oneShot.GetComponent<AudioSource>();
+        Assert.True(Vector2.Distance(new Vector2(1, 1), oneShot.transform.position) < 0.01f);
+        Assert.Equal("SFX", source.outputAudioMixerGroup.name);
+        Assert.True(source.isPlaying);
+        Play.Do("wait 12");
+        Assert.False(oneShot.activeSelf);
+        Assert.Equal("ObjectPooler", oneShot.transform.parent.gameObject.name);
+    }
 }
