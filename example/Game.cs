@@ -12,12 +12,16 @@ public static class Game
 {
     static readonly string[] s_Buttons = { "Play", "HowToPlay", "Settings", "Quit", "ReturnToMenu" };
 
+    static Game()
+    {
+        Application.quitting += () => Quit = true;
+    }
+
     public static bool Quit { get; private set; }
 
     public static void Start()
     {
         Quit = false;
-        Application.quitting += () => Quit = true;
         Scenes.Register();
         SceneManager.LoadScene("MainMenu");
     }
@@ -27,7 +31,18 @@ public static class Game
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
             return;
-        float[] values = words.Skip(1).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
+        try
+        {
+            Run(words, words.Skip(1).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray());
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+        {
+            Console.WriteLine("unknown command: " + line);
+        }
+    }
+
+    static void Run(string[] words, float[] values)
+    {
         MainMenu menu = GameObject.Find("MainMenu")?.GetComponent<MainMenu>();
         switch (words[0])
         {
@@ -52,8 +67,11 @@ public static class Game
             case "Dash":
                 GameObject.Find("Player")?.SendMessage("On" + words[0], new InputValue(values[0]));
                 break;
-            case var equip when equip.StartsWith("EquipGun") && equip.Length == 9 && equip[8] >= '1' && equip[8] <= '4':
-                GameObject.Find("Player")?.SendMessage("On" + equip, new InputValue(1f));
+            case "EquipGun1":
+            case "EquipGun2":
+            case "EquipGun3":
+            case "EquipGun4":
+                GameObject.Find("Player")?.SendMessage("On" + words[0], new InputValue(1f));
                 break;
             case "wait":
                 for (int i = 0; i < values[0] && !Quit; i++)
@@ -63,7 +81,7 @@ public static class Game
                 PrintState();
                 break;
             default:
-                Console.WriteLine("unknown command: " + line);
+                Console.WriteLine("unknown command: " + string.Join(" ", words));
                 break;
         }
     }
@@ -81,6 +99,8 @@ public static class Game
             string line = $"  {gameObject.name} at {gameObject.transform.position}";
             if (gameObject.layer != 0)
                 line += " layer " + LayerMask.LayerToName(gameObject.layer);
+            if (gameObject.transform.rotation.eulerAngles.z != 0)
+                line += " rotation " + gameObject.transform.rotation.eulerAngles.z.ToString("F0", CultureInfo.InvariantCulture);
             if (gameObject.transform.localScale.x != 1 || gameObject.transform.localScale.y != 1)
                 line += " scale " + gameObject.transform.localScale;
             if (gameObject.GetComponent<SpriteRenderer>() is SpriteRenderer renderer)

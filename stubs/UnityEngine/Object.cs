@@ -51,8 +51,6 @@ namespace UnityEngine
 
         static bool IsNull(Object obj) => obj is null || obj.m_Destroyed;
 
-        public static GameObject Instantiate(GameObject original) => Instantiate(original, original.transform.position, original.transform.rotation);
-
         public static GameObject Instantiate(GameObject original, Transform parent) => Clone(original, parent);
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) => Instantiate(original, position, rotation, null);
@@ -213,7 +211,7 @@ namespace UnityEngine
             }
         }
 
-        internal bool IsLive => !m_Destroyed && activeInHierarchy && scene != null && scene.isLoaded;
+        internal bool IsLive => !m_Destroyed && activeInHierarchy && scene != null;
 
         public static GameObject Find(string name) => Engine.LiveObjects().FirstOrDefault(g => g.name == name);
 
@@ -299,8 +297,6 @@ namespace UnityEngine
         internal readonly List<Transform> m_Children = new List<Transform>();
 
         public Transform parent => m_Parent;
-
-        public int childCount => m_Children.Count;
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
 

@@ -16,7 +16,6 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
         Additive,
     }
 
@@ -30,8 +29,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public string name { get; }
-
-        public bool isLoaded { get; internal set; }
 
         public GameObject[] GetRootGameObjects() => m_Roots.ToArray();
 
@@ -65,12 +62,12 @@ namespace UnityEngine.SceneManagement
             Load(name);
         }
 
+        /// <summary>
+        /// Loads at once beside the loaded scenes, so the operation is done when it is returned.
+        /// </summary>
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
         {
-            if (mode == LoadSceneMode.Single)
-                LoadScene(name);
-            else
-                Load(name);
+            Load(name);
             return new AsyncOperation { progress = 1 };
         }
 
@@ -95,7 +92,6 @@ namespace UnityEngine.SceneManagement
             var scene = new Scene(name);
             foreach (GameObject root in s_Builders[name]())
                 scene.Add(root);
-            scene.isLoaded = true;
             s_Loaded.Add(scene);
             foreach (GameObject root in scene.m_Roots.ToList())
                 Engine.Activate(root);
@@ -106,7 +102,6 @@ namespace UnityEngine.SceneManagement
             s_Loaded.Remove(scene);
             foreach (GameObject root in scene.m_Roots.ToList())
                 Object.Destroy(root);
-            scene.isLoaded = false;
         }
     }
 }
