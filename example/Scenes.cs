@@ -23,7 +23,7 @@ public static class Scenes
         Ignore(Layers.Bullet, Layers.PlayerDash, "Default", Layers.Bullet, Layers.BulletIgnore);
         Ignore(Layers.BulletIgnore, Layers.PlayerNormal, Layers.PlayerDash, "Default");
 
-        Mixer = new AudioMixer(new[] { AudioGroups.Music, AudioGroups.SFX }, "Music", "SFX") { name = "Mixer" };
+        Mixer = new AudioMixer(new[] { AudioGroups.Music, AudioGroups.SFX }, "Music", "SFX");
         s_Bullet = Bullet("Bullet", 20);
         s_EnemyBullet = Bullet("EnemyBullet", 8);
         s_AudioOneShot = new GameObject("AudioOneShot");

@@ -51,13 +51,18 @@ namespace UnityEngine
 
         static bool IsNull(Object obj) => obj is null || obj.m_Destroyed;
 
-        public static GameObject Instantiate(GameObject original, Transform parent) => Clone(original, parent);
+        public static GameObject Instantiate(GameObject original, Transform parent)
+        {
+            GameObject copy = Clone(original, parent);
+            Engine.Activate(copy);
+            return copy;
+        }
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) => Instantiate(original, position, rotation, null);
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation, Transform parent)
         {
-            GameObject copy = Clone(original, parent, false);
+            GameObject copy = Clone(original, parent);
             copy.transform.position = position;
             copy.transform.rotation = rotation;
             Engine.Activate(copy);
@@ -89,9 +94,9 @@ namespace UnityEngine
 
         /// <summary>
         /// Copies the whole hierarchy with its components' serialized fields, pointing references
-        /// inside the hierarchy at the copy's own parts; the copy wakes once it is placed.
+        /// inside the hierarchy at the copy's own parts; the caller wakes it once it is placed.
         /// </summary>
-        static GameObject Clone(GameObject original, Transform parent, bool activate = true)
+        static GameObject Clone(GameObject original, Transform parent)
         {
             var map = new Dictionary<Object, Object>();
             GameObject copy = CopyHierarchy(original, map);
@@ -107,8 +112,6 @@ namespace UnityEngine
 
             Scene scene = parent is null ? SceneManager.activeScene : null;
             copy.transform.Attach(parent, scene);
-            if (activate)
-                Engine.Activate(copy);
             return copy;
         }
 
@@ -125,26 +128,8 @@ namespace UnityEngine
             return copy;
         }
 
-        static object Remap(object value, Dictionary<Object, Object> map)
-        {
-            if (value is Object obj && map.TryGetValue(obj, out Object copy))
-                return copy;
-            if (value is Array array)
-            {
-                Array items = (Array)array.Clone();
-                for (int i = 0; i < items.Length; i++)
-                    items.SetValue(Remap(items.GetValue(i), map), i);
-                return items;
-            }
-            if (value is IList list && value.GetType().IsGenericType)
-            {
-                var items = (IList)Activator.CreateInstance(value.GetType());
-                foreach (object item in list)
-                    items.Add(Remap(item, map));
-                return items;
-            }
-            return value;
-        }
+        static object Remap(object value, Dictionary<Object, Object> map) =>
+            value is Object obj && map.TryGetValue(obj, out Object copy) ? copy : value;
 
         internal static bool IsSerialized(FieldInfo field) =>
             !field.IsStatic && (field.IsPublic || field.IsDefined(typeof(SerializeField)));
