@@ -33,7 +33,12 @@ public static class Scenes
         SceneManager.Register("MainMenu", MainMenu);
         SceneManager.Register("Managers", Managers);
         SceneManager.Register("Level0", () => Level(0, FIRETYPE.STANDARD, false));
-        SceneManager.Register("Level1", () => Level(1, FIRETYPE.ALT, true));
+        SceneManager.Register("Level1", () =>
+        {
+            GameObject[] level = Level(1, FIRETYPE.ALT, true);
+            Turret(level[0], 34, FIRETYPE.RADIATION, false);
+            return level;
+        });
         SceneManager.Register("GameUI", GameUI);
         SceneManager.Register("Camera", () => new[] { Object("Camera", null, 0, 0).AddComponent<Camera>().gameObject });
         SceneManager.Register("Player", Player);
@@ -137,14 +142,7 @@ public static class Scenes
             .Set("m_DoorLight", Object("Light", door, 0, 2.5f, "DoorClosed").GetComponent<SpriteRenderer>())
             .Set("m_OpenSprite", Sprite("DoorOpen")).Set("m_ClosedSprite", Sprite("DoorClosed"));
 
-        GameObject turret = Enemy(Box("Turret", root, 15, 7, 1, 1, "Default"));
-        GameObject rotatePoint = Object("RotatePoint", turret, 0, -0.5f);
-        GameObject barrel = Object("Barrel", rotatePoint, 0, 0, "Barrel");
-        Object("FirePoint", barrel, 0.5f, 0);
-        turret.AddComponent<Turret>().Set("m_GunBarrels", new List<GameObject> { barrel }).Set("m_RandomGunCount", randomGunCount)
-            .Set("m_MaxNumberOfGuns", 3).Set("m_MaxGunSpread", 30).Set("m_RotatePoint", rotatePoint.transform).Set("m_RotationSpeed", 20)
-            .Set("m_ShotsPerPoint", 1).Set("m_FireTime", 1).Set("m_FireType", fireType).Set("m_MaxHealth", 3)
-            .Set("m_FireSound", Clip("TurretShot")).Set("m_ExplosionParticle", s_Explosion);
+        Turret(root, 15, fireType, randomGunCount);
 
         GameObject chaser = Enemy(Box("ChaseMan", root, 22, 1, 1, 2, "Default"));
         chaser.AddComponent<Rigidbody2D>();
@@ -153,6 +151,21 @@ public static class Scenes
 
         Box("Trap", root, 30, 0.25f, 1, 0.5f, "Default").AddComponent<Trap>();
         return new[] { root };
+    }
+
+    /// <summary>
+    /// A turret of three barrels at x, high above the floor; Level1 has a second one at 34.
+    /// </summary>
+    static void Turret(GameObject root, float x, FIRETYPE fireType, bool randomGunCount)
+    {
+        GameObject turret = Enemy(Box("Turret", root, x, 7, 1, 1, "Default"));
+        GameObject rotatePoint = Object("RotatePoint", turret, 0, -0.5f);
+        GameObject barrel = Object("Barrel", rotatePoint, 0, 0, "Barrel");
+        Object("FirePoint", barrel, 0.5f, 0);
+        turret.AddComponent<Turret>().Set("m_GunBarrels", new List<GameObject> { barrel }).Set("m_RandomGunCount", randomGunCount)
+            .Set("m_MaxNumberOfGuns", 3).Set("m_MaxGunSpread", 30).Set("m_RotatePoint", rotatePoint.transform).Set("m_RotationSpeed", 20)
+            .Set("m_ShotsPerPoint", 1).Set("m_FireTime", 1).Set("m_FireType", fireType).Set("m_MaxHealth", 3)
+            .Set("m_FireSound", Clip("TurretShot")).Set("m_ExplosionParticle", s_Explosion);
     }
 
     static GameObject Enemy(GameObject enemy)
@@ -201,9 +214,9 @@ public static class Scenes
         }
         var weapons = new GunBase[]
         {
-            Gun<GunPistol>(pistol, GunType.PISTOL, 12, true).Set("m_FirePoint", Object("FirePoint", pistol, 1, 0).transform),
-            Gun<GunAuto>(auto, GunType.MG, 30, true).Set("m_FireRate", 10).Set("m_FirePoint", Object("FirePoint", auto, 1, 0).transform),
-            Gun<GunShotty>(shotgun, GunType.SHOTGUN, 8, false).Set("m_FirePoints", firePoints),
+            Gun<GunPistol>(pistol, GunType.PISTOL, 12).Set("m_FirePoint", Object("FirePoint", pistol, 1, 0).transform),
+            Gun<GunAuto>(auto, GunType.MG, 30).Set("m_FireRate", 10).Set("m_FirePoint", Object("FirePoint", auto, 1, 0).transform),
+            Gun<GunShotty>(shotgun, GunType.SHOTGUN, 8).Set("m_FirePoints", firePoints),
         };
 
         Box("Pickup", player, 0, 0, 1.2f, 2, Layers.BulletIgnore, true);
@@ -218,8 +231,8 @@ public static class Scenes
         return new[] { player };
     }
 
-    static T Gun<T>(GameObject gun, GunType type, int ammo, bool unlocked) where T : GunBase, new() =>
+    static T Gun<T>(GameObject gun, GunType type, int ammo) where T : GunBase, new() =>
         gun.AddComponent<T>().Set("m_BulletPrefab", s_Bullet).Set("m_AmmoMax", ammo).Set("m_Click", Clip("Click"))
-            .Set("m_Gunshot", Clip(gun.name + "Shot")).Set("m_IsUnlocked", unlocked).Set("m_BulletDamage", 1).Set("m_Type", type)
+            .Set("m_Gunshot", Clip(gun.name + "Shot")).Set("m_IsUnlocked", true).Set("m_BulletDamage", 1).Set("m_Type", type)
             .Set("m_GunSprite", gun.GetComponent<SpriteRenderer>().sprite);
 }

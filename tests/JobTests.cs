@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -180,16 +181,13 @@ public class JobTests
         Play.Level();
         Assert.Equal("Pistol", GameObject.Find("Slot1").transform.Find("Gun").GetComponent<Image>().sprite.name);
         Assert.Equal("Auto", GameObject.Find("Slot2").transform.Find("Gun").GetComponent<Image>().sprite.name);
-        Assert.Null(GameObject.Find("Slot3").transform.Find("Gun").GetComponent<Image>().sprite);
+        Assert.Equal("Shotgun", GameObject.Find("Slot3").transform.Find("Gun").GetComponent<Image>().sprite.name);
         Play.Do("Fire 1", "Fire 0", "EquipGun2");
         Assert.True(Play.Gun("Auto").activeSelf);
         Assert.False(Play.Gun("Pistol").activeSelf);
         Assert.Equal(1.5f, GameObject.Find("Slot2").transform.localScale.x);
         Assert.Equal(1, GameObject.Find("Slot1").transform.localScale.x);
         Assert.Equal(300, ((RectTransform)GameObject.Find("AmmoBar").transform).offsetMin.x);
-        Play.Do("EquipGun3");
-        Assert.False(Play.Gun("Shotgun").activeSelf);
-        Assert.Equal(1.5f, GameObject.Find("Slot2").transform.localScale.x);
     }
 
     [Fact]
@@ -203,7 +201,6 @@ public class JobTests
         Play.Do("Fire 0", "EquipGun2", "Fire 1", "wait 49", "Fire 0");
         Assert.Equal(11, Play.Active("Bullet(Clone)").Length);
         Assert.Equal(200, ammoBar.offsetMin.x, 3);
-        Play.Gun("Shotgun").GetComponent<GunShotty>().Set("m_IsUnlocked", true);
         Play.Do("EquipGun3", "Fire 1", "Fire 0");
         Assert.Equal(14, Play.Active("Bullet(Clone)").Length);
         Assert.Equal(300 * 5 / 8f, ammoBar.offsetMin.x, 3);
@@ -290,6 +287,20 @@ public class JobTests
         Play.Do("wait 1");
         Assert.False(volley[0].activeSelf);
         Assert.Equal(2, Play.Field<float>(player.GetComponent<Player>(), "m_PlayerHealth"));
+    }
+
+    [Fact]
+    public void SecondLevelsRadiationTurretFiresOneBarrelInTurn()
+    {
+        Play.Level();
+        Play.Teleport(38, 1);
+        Play.Do("wait 60");
+        GameObject[] turrets = Play.Active("Turret");
+        Assert.Equal(2, turrets.Length);
+        Transform[] firePoints = Play.Field<List<Transform>>(turrets[1].GetComponent<Turret>(), "m_FirePoints").ToArray();
+        int first = Play.NextVolley(firePoints).Single();
+        Assert.Equal(new[] { (first + 1) % 3 }, Play.NextVolley(firePoints));
+        Assert.Equal(new[] { (first + 2) % 3 }, Play.NextVolley(firePoints));
     }
 
     [Fact]

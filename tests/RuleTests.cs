@@ -53,6 +53,17 @@ public class GunRuleTests
 public class PlayerRuleTests
 {
     [Fact]
+    public void LockedGunIsRefused()
+    {
+        Play.Level();
+        Play.Gun("Shotgun").GetComponent<GunShotty>().Set("m_IsUnlocked", false);
+        Play.Do("EquipGun3");
+        Assert.False(Play.Gun("Shotgun").activeSelf);
+        Assert.True(Play.Gun("Pistol").activeSelf);
+        Assert.Equal(1.5f, GameObject.Find("Slot1").transform.localScale.x);
+    }
+
+    [Fact]
     public void DashIsRefusedDuringCooldownAndABlockedPressIsDropped()
     {
         GameObject player = Play.Level();
@@ -109,18 +120,8 @@ public class EnemyRuleTests
     public void TurretAltFiresAlternatingPairs()
     {
         Transform[] firePoints = Play.Field<List<Transform>>(StartTurret(FIRETYPE.ALT), "m_FirePoints").ToArray();
-        Assert.Equal(new[] { 1, 2 }, NextVolley(firePoints));
-        Assert.Equal(new[] { 0 }, NextVolley(firePoints));
-    }
-
-    [Fact]
-    public void TurretRadiationFiresOneBarrelInTurn()
-    {
-        Turret turret = StartTurret(FIRETYPE.RADIATION);
-        Transform[] firePoints = Play.Field<List<Transform>>(turret, "m_FirePoints").ToArray();
-        int index = Play.Field<int>(turret, "m_RadiateFireIndex");
-        Assert.Equal(new[] { (index + 1) % 3 }, NextVolley(firePoints));
-        Assert.Equal(new[] { (index + 2) % 3 }, NextVolley(firePoints));
+        Assert.Equal(new[] { 1, 2 }, Play.NextVolley(firePoints));
+        Assert.Equal(new[] { 0 }, Play.NextVolley(firePoints));
     }
 
     /// <summary>
@@ -133,23 +134,6 @@ public class EnemyRuleTests
         Turret turret = GameObject.Find("Turret").GetComponent<Turret>().Set("m_FireType", fireType);
         Play.Do("wait 1");
         return turret;
-    }
-
-    /// <summary>
-    /// Runs frames until enemy bullets stand on fire points, as they do only in the frame they are
-    /// fired, and names those fire points.
-    /// </summary>
-    static int[] NextVolley(Transform[] firePoints)
-    {
-        for (int i = 0; i < 100; i++)
-        {
-            Play.Do("wait 1");
-            GameObject[] bullets = Play.Active("EnemyBullet(Clone)");
-            int[] fired = Enumerable.Range(0, firePoints.Length).Where(p => bullets.Any(b => Vector2.Distance(b.transform.position, firePoints[p].position) < 0.01f)).ToArray();
-            if (fired.Length > 0)
-                return fired;
-        }
-        return new int[0];
     }
 }
 
