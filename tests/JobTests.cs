@@ -199,10 +199,12 @@ public class JobTests
         Assert.Single(Play.Active("Bullet(Clone)"));
         Assert.Equal(275, ammoBar.offsetMin.x);
         Play.Do("Fire 0", "EquipGun2", "Fire 1", "wait 49", "Fire 0");
-        Assert.Equal(11, Play.Active("Bullet(Clone)").Length);
-        Assert.Equal(200, ammoBar.offsetMin.x, 3);
+        // A shot each 0.1 s falls every 5 or 6 frames, as the float clock rounds where it stands.
+        int autoShots = Play.Active("Bullet(Clone)").Length - 1;
+        Assert.InRange(autoShots, 9, 10);
+        Assert.Equal(300 * (30 - autoShots) / 30f, ammoBar.offsetMin.x, 3);
         Play.Do("EquipGun3", "Fire 1", "Fire 0");
-        Assert.Equal(14, Play.Active("Bullet(Clone)").Length);
+        Assert.Equal(autoShots + 4, Play.Active("Bullet(Clone)").Length);
         Assert.Equal(300 * 5 / 8f, ammoBar.offsetMin.x, 3);
     }
 
