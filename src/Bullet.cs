@@ -39,12 +39,6 @@ public class Bullet : MonoBehaviour, IBulletSetable
         m_RB = GetComponent<Rigidbody2D>();
         m_Renderer = GetComponent<SpriteRenderer>();
         m_Collider = GetComponent<Collider2D>();
-        if(m_LifeTime > 0)
-        {
-            // Scheduled only in Awake, so the lifetime timer runs once per instance, not each time
-            // the bullet is reused from the pool.
-            Invoke("Recycle", m_LifeTime);
-        }
     }
 
     void OnEnable()
@@ -60,11 +54,20 @@ public class Bullet : MonoBehaviour, IBulletSetable
         transform.localScale = Vector3.one;
         m_Active = true;
 
+        // Scheduled on each enable, with the last life's timer dropped, so a bullet reused from
+        // the pool expires its own lifetime after it is fired.
+        CancelInvoke("Recycle");
+        if(m_LifeTime > 0)
+        {
+            Invoke("Recycle", m_LifeTime);
+        }
+
         m_PoolRef = GetComponent<PooledObject>();
         if(m_PoolRef != null)
         {
-            // Subscribes on every enable; ShrinkToTarget unsubscribes only when the shrink
-            // finishes.
+            // Unsubscribes first, as a bullet recycled without finishing its shrink is still
+            // subscribed, so each bullet is recycled once per cleanup.
+            MonoSingleton<Dustbin>.Instance.onLevelCleanup -= m_PoolRef.RecycleSelf;
             MonoSingleton<Dustbin>.Instance.onLevelCleanup += m_PoolRef.RecycleSelf;
         }
     }

@@ -238,6 +238,14 @@ public class JobTests
         Assert.False(bullet.activeSelf);
         Assert.Equal("ObjectPooler", bullet.transform.parent.gameObject.name);
         Assert.Equal(300, ammoBar.offsetMin.x);
+
+        // Fired again, past the lifetime of its first shot, then once its own has run out.
+        Play.Teleport(-8, 1);
+        Play.Do("Move 0 0", "Fire 1", "Fire 0", "wait 370");
+        Assert.True(bullet.activeSelf);
+        Play.Do("wait 150");
+        Assert.False(bullet.activeSelf);
+        Assert.Equal("ObjectPooler", bullet.transform.parent.gameObject.name);
     }
 
     [Fact]

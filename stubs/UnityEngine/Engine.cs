@@ -256,5 +256,7 @@ namespace UnityEngine
         }
 
         internal static void Invoke(MonoBehaviour owner, string method, float time) => s_Invokes.Add((owner, method, Time.time + time));
+
+        internal static void CancelInvoke(MonoBehaviour owner, string method) => s_Invokes.RemoveAll(i => i.m_Owner == owner && i.m_Method == method);
     }
 }
