@@ -45,8 +45,8 @@ public class GunAuto : GunBase
                 }
                 else
                 {
-                    // An empty gun clicks only after the cooldown has passed, and the cooldown is
-                    // not restarted, so the click plays every frame the trigger is held.
+                    // An empty gun clicks at the fire rate, so the cooldown restarts on a click too.
+                    m_NextFireTime = Time.time + m_FireDelay;
                     MonoSingleton<SoundManager>.Instance.PlayOneShotAtLocation(m_FirePoint.position, m_Click, "SFX");
                 }
             }

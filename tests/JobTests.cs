@@ -206,6 +206,13 @@ public class JobTests
         Play.Do("EquipGun3", "Fire 1", "Fire 0");
         Assert.Equal(autoShots + 4, Play.Active("Bullet(Clone)").Length);
         Assert.Equal(300 * 5 / 8f, ammoBar.offsetMin.x, 3);
+
+        // Behind the wall, once the casings have gone back to the pool, the auto is held till
+        // empty: the click keeps to the fire rate.
+        Play.Teleport(-8, 1);
+        Play.Do("wait 500", "EquipGun2", "Fire 1", "wait 150");
+        Assert.Equal(0, ammoBar.offsetMin.x);
+        Assert.InRange(Play.Active("AudioOneShot(Clone)").Count(a => a.GetComponent<AudioSource>().clip.name == "Click"), 1, 3);
     }
 
     [Fact]
