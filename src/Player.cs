@@ -542,6 +542,8 @@ public class Player : MonoBehaviour, IDamageable
                     }
 
                     //MM: If falls of the wall then should be falling
+                    // Cast toward the wall held, as the player faces away from it while on it.
+                    m_IsOnWall = Physics2D.Raycast(new Vector2(transform.position.x + (m_WallDirection == Direction.LEFT ? -m_Collider.bounds.extents.x : m_Collider.bounds.extents.x), m_Collider.bounds.center.y), m_WallDirection == Direction.LEFT ? Vector2.left : Vector2.right, 0.1f, m_LevelLayer).collider;
                     if(m_IsOnWall == false)
                     {
                         m_PlayerState = PlayerState.IN_AIR;

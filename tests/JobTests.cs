@@ -173,6 +173,15 @@ public class JobTests
         Play.Do("Jump 0", "Move -1 0", "wait 3", "Move 1 0", "wait 25");
         Assert.Equal("Jump", player.GetComponent<Animator>().lastTrigger);
         Assert.True(player.transform.position.x > -4.8f);
+
+        // The open door's panel ends high above the floor: sliding past its end is a fall.
+        Play.Teleport(8, 1);
+        Play.Do("Move 0 0", "wait 40");
+        Play.Teleport(9.2f, 4.8f);
+        Play.Do("Move 1 0", "wait 3");
+        Assert.Equal("Wall", player.GetComponent<Animator>().lastTrigger);
+        Play.Do("Move 0 -1", "wait 20");
+        Assert.Equal("Jump", player.GetComponent<Animator>().lastTrigger);
     }
 
     [Fact]
