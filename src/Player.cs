@@ -559,14 +559,14 @@ public class Player : MonoBehaviour, IDamageable
 
     #region Internal Methods
     /// <summary>
-    /// Damage is not clamped; health at or below zero reloads the level, and extra hits before the
-    /// reload reload it again.
+    /// Damage is not clamped; the hit that takes health to zero or below reloads the level, and
+    /// extra hits before the reload do not reload it again.
     /// </summary>
     public void ApplyDamage(float Damage) 
     {
         m_PlayerHealth -= Damage;
 
-        if(m_PlayerHealth <= 0)
+        if(m_PlayerHealth <= 0 && m_PlayerHealth + Damage > 0)
         {
             LevelManager.Instance.Reload(false);
         }

@@ -82,7 +82,9 @@ public class JobTests
     public void DeathReloadsTheSameLevel()
     {
         GameObject first = Play.Level();
+        // A second hit in the same frame, after health is gone, does not reload it again.
         first.GetComponent<IDamageable>().ApplyDamage(3);
+        first.GetComponent<IDamageable>().ApplyDamage(1);
         Play.Do("wait 60");
         Assert.True(first == null);
         Assert.Equal(new[] { "Managers", "GameUI", "Camera", "Level0", "Player" }, Play.Scenes);
