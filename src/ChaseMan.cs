@@ -26,15 +26,13 @@ public class ChaseMan : Enemy
             m_ChargePoint = m_Player.transform.position;
             // The target keeps the enemy's own height, so the charge never moves it vertically.
             m_ChargePoint.y = m_Rigidbody.position.y;
-            // Direction compares normalized positions rather than raw x values, so it depends on
-            // each point's direction from the world origin.
-            int ChargeDirection = m_ChargePoint.normalized.x - m_Rigidbody.position.normalized.x < 0 ? -1 : 1;
+            int ChargeDirection = m_ChargePoint.x - m_Rigidbody.position.x < 0 ? -1 : 1;
             m_Rigidbody.velocity = new Vector2(ChargeDirection * m_Speed, 0);
             m_DestReached = false;
         } else
         {
             // Once the player leaves, the enemy keeps charging toward the last recorded point.
-            int ChargeDirection = m_ChargePoint.normalized.x - m_Rigidbody.position.normalized.x < 0 ? -1 : 1;
+            int ChargeDirection = m_ChargePoint.x - m_Rigidbody.position.x < 0 ? -1 : 1;
             m_Rigidbody.velocity = new Vector2(ChargeDirection * m_Speed, 0);
             float dist = Vector2.Distance(m_Rigidbody.position, m_ChargePoint);
             // The flag fires "EndChase" only once per lost sighting; it is reset whenever the

@@ -31,8 +31,7 @@ public class Enemy : MonoBehaviour, IDamageable
     {
         m_CurrentHealth -= Damage;
         StartCoroutine(C_TakeDamage());
-        // Strictly below zero, so a hit that leaves exactly 0 health does not trigger "Die".
-        if(m_CurrentHealth < 0)
+        if(m_CurrentHealth <= 0)
         {
             m_AnimationController.SetTrigger("Die");
         }

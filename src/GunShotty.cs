@@ -2,7 +2,8 @@ using GARDAVEL.Helper;
 using UnityEngine;
 
 /// <summary>
-/// Each press fires one bullet from every fire point, and each pellet costs one round.
+/// Each press fires one bullet from every fire point while rounds last, and each pellet costs one
+/// round.
 /// </summary>
 public class GunShotty : GunBase
 {
@@ -15,13 +16,13 @@ public class GunShotty : GunBase
     {
         if (m_Equipped)
         {
-            // Needs only one round to start, so one volley can leave ammo negative, e.g. 2 rounds
-            // with 5 fire points ends at -3.
+            // Needs only one round to start; the last rounds fire from the first fire points, e.g. 2
+            // rounds with 5 fire points fire 2 pellets and end at 0.
             if (m_Ammo > 0)
             {
                 foreach (Transform firePoint in m_FirePoints)
                 {
-                    GameObject bullet = SpawnBullet(firePoint);
+                    GameObject bullet = m_Ammo > 0 ? SpawnBullet(firePoint) : null;
                     if (bullet != null)
                     {
                         m_Ammo -= 1;

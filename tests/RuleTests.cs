@@ -104,11 +104,11 @@ public class PlayerRuleTests
 public class EnemyRuleTests
 {
     [Fact]
-    public void HealthOfExactlyZeroDoesNotDie()
+    public void HealthOfExactlyZeroDies()
     {
         Play.Level();
         GameObject chaser = GameObject.Find("ChaseMan");
-        chaser.GetComponent<IDamageable>().ApplyDamage(2);
+        chaser.GetComponent<IDamageable>().ApplyDamage(1);
         Play.Do("wait 5");
         Assert.True(chaser != null);
         chaser.GetComponent<IDamageable>().ApplyDamage(1);
