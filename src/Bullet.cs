@@ -35,7 +35,7 @@ public class Bullet : MonoBehaviour, IBulletSetable
 
     void Awake()
     {
-        m_BulletIgnoreLayer = LayerMask.NameToLayer("BulletIgnore");
+        m_BulletIgnoreLayer = LayerMask.NameToLayer(Layers.BulletIgnore);
         m_RB = GetComponent<Rigidbody2D>();
         m_Renderer = GetComponent<SpriteRenderer>();
         m_Collider = GetComponent<Collider2D>();

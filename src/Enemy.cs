@@ -85,7 +85,7 @@ public class Enemy : MonoBehaviour, IDamageable
     /// </summary>
     protected GameObject SpawnBullet(Transform firePoint)
     {
-        GameObject bullet = MonoSingleton<ObjectPooler>.Instance.GetPooledObject("EnemyBullet");
+        GameObject bullet = MonoSingleton<ObjectPooler>.Instance.GetPooledObject(OPObjects.EnemyBullet);
 
         if (bullet != null)
         {
@@ -94,14 +94,14 @@ public class Enemy : MonoBehaviour, IDamageable
             bullet.transform.SetParent(MonoSingleton<Dustbin>.Instance.transform);
             bullet.transform.position = firePoint.position;
             bullet.transform.rotation = firePoint.rotation;
-            bullet.layer = LayerMask.NameToLayer("Bullet");
+            bullet.layer = LayerMask.NameToLayer(Layers.Bullet);
             bullet.SetActive(true);
             IBulletSetable bulletSetable = bullet.GetComponent<IBulletSetable>();
             // Enemy bullets always deal 1 damage and are tagged ENEMY, which makes Bullet recycle
             // them on their first contact.
             bulletSetable.SetDamage(1);
             bulletSetable.SetBulletType(GunType.ENEMY);
-            MonoSingleton<SoundManager>.Instance.PlayOneShotAtLocation(firePoint.position, m_FireSound, "SFX");
+            MonoSingleton<SoundManager>.Instance.PlayOneShotAtLocation(firePoint.position, m_FireSound, AudioGroups.SFX);
         }
         return bullet;
     }

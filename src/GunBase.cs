@@ -36,7 +36,7 @@ public abstract class GunBase : MonoBehaviour, IFireable
 
     protected GameObject SpawnBullet(Transform firePoint)
     {
-        GameObject bullet = MonoSingleton<ObjectPooler>.Instance.GetPooledObject("Bullet");
+        GameObject bullet = MonoSingleton<ObjectPooler>.Instance.GetPooledObject(OPObjects.Bullet);
 
         if(bullet != null)
         {
@@ -45,7 +45,7 @@ public abstract class GunBase : MonoBehaviour, IFireable
             bullet.transform.rotation = firePoint.rotation;
             // Player bullets use the PlayerBullet layer; Enemy.SpawnBullet uses "Bullet" for the
             // same pool behaviour.
-            bullet.layer = LayerMask.NameToLayer("PlayerBullet");
+            bullet.layer = LayerMask.NameToLayer(Layers.PlayerBullet);
             bullet.SetActive(true);
             IBulletSetable bulletSetable = bullet.GetComponent<IBulletSetable>();
             bulletSetable.SetDamage(m_BulletDamage);

@@ -31,11 +31,11 @@ public class GunShotty : GunBase
                 }
                 // Plays one shot sound per volley from the first fire point, which requires at
                 // least one fire point.
-                MonoSingleton<SoundManager>.Instance.PlayOneShotAtLocation(m_FirePoints[0].position, m_Gunshot, "SFX");
+                MonoSingleton<SoundManager>.Instance.PlayOneShotAtLocation(m_FirePoints[0].position, m_Gunshot, AudioGroups.SFX);
             }
             else
             {
-                MonoSingleton<SoundManager>.Instance.PlayOneShotAtLocation(m_FirePoints[0].position, m_Click, "SFX");
+                MonoSingleton<SoundManager>.Instance.PlayOneShotAtLocation(m_FirePoints[0].position, m_Click, AudioGroups.SFX);
             }
         }
     }

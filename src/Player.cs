@@ -158,8 +158,8 @@ public class Player : MonoBehaviour, IDamageable
         m_GunHolder = transform.GetChild(0);
 
         //MM: Setup the layers to be used for when the player is dashing or not
-        m_NormalLayer = LayerMask.NameToLayer("PlayerNormal");
-        m_DashLayer = LayerMask.NameToLayer("PlayerDash");
+        m_NormalLayer = LayerMask.NameToLayer(Layers.PlayerNormal);
+        m_DashLayer = LayerMask.NameToLayer(Layers.PlayerDash);
         m_LevelLayer = LayerMask.GetMask("Level");
 
         // Runs in Awake so the player is placed before any Start; needs LevelManager.Instance and
