@@ -67,8 +67,8 @@ public class Bullet : MonoBehaviour, IBulletSetable
         {
             // Unsubscribes first, as a bullet recycled without finishing its shrink is still
             // subscribed, so each bullet is recycled once per cleanup.
-            MonoSingleton<Dustbin>.Instance.onLevelCleanup -= m_PoolRef.RecycleSelf;
-            MonoSingleton<Dustbin>.Instance.onLevelCleanup += m_PoolRef.RecycleSelf;
+            Dustbin.Instance.onLevelCleanup -= m_PoolRef.RecycleSelf;
+            Dustbin.Instance.onLevelCleanup += m_PoolRef.RecycleSelf;
         }
     }
 
@@ -150,7 +150,7 @@ public class Bullet : MonoBehaviour, IBulletSetable
         }
         // Unsubscribes before recycling so level cleanup does not recycle this instance a second
         // time.
-        MonoSingleton<Dustbin>.Instance.onLevelCleanup -= m_PoolRef.RecycleSelf;
+        Dustbin.Instance.onLevelCleanup -= m_PoolRef.RecycleSelf;
         m_PoolRef.RecycleSelf();
     }
 

@@ -85,13 +85,13 @@ public class Enemy : MonoBehaviour, IDamageable
     /// </summary>
     protected GameObject SpawnBullet(Transform firePoint)
     {
-        GameObject bullet = MonoSingleton<ObjectPooler>.Instance.GetPooledObject(OPObjects.EnemyBullet);
+        GameObject bullet = ObjectPooler.Instance.GetPooledObject(OPObjects.EnemyBullet);
 
         if (bullet != null)
         {
             // Parenting under the Dustbin object keeps the bullet grouped with other pooled
             // objects for level cleanup.
-            bullet.transform.SetParent(MonoSingleton<Dustbin>.Instance.transform);
+            bullet.transform.SetParent(Dustbin.Instance.transform);
             bullet.transform.position = firePoint.position;
             bullet.transform.rotation = firePoint.rotation;
             bullet.layer = LayerMask.NameToLayer(Layers.Bullet);
@@ -101,7 +101,7 @@ public class Enemy : MonoBehaviour, IDamageable
             // them on their first contact.
             bulletSetable.SetDamage(1);
             bulletSetable.SetBulletType(GunType.ENEMY);
-            MonoSingleton<SoundManager>.Instance.PlayOneShotAtLocation(firePoint.position, m_FireSound, AudioGroups.SFX);
+            SoundManager.Instance.PlayOneShotAtLocation(firePoint.position, m_FireSound, AudioGroups.SFX);
         }
         return bullet;
     }

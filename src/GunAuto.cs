@@ -32,11 +32,11 @@ public class GunAuto : GunBase
                     if (bullet != null)
                     {
                         m_Ammo--;
-                        MonoSingleton<GameUI>.Instance.AmmoCount(m_Ammo, m_AmmoMax); 
+                        GameUI.Instance.AmmoCount(m_Ammo, m_AmmoMax); 
 
                         // The cooldown starts only after a bullet actually spawns.
                         m_NextFireTime = Time.time + m_FireDelay;
-                        MonoSingleton<SoundManager>.Instance.PlayOneShotAtLocation(m_FirePoint.position, m_Gunshot, AudioGroups.SFX);
+                        SoundManager.Instance.PlayOneShotAtLocation(m_FirePoint.position, m_Gunshot, AudioGroups.SFX);
                     }
                     else
                     {
@@ -47,7 +47,7 @@ public class GunAuto : GunBase
                 {
                     // An empty gun clicks at the fire rate, so the cooldown restarts on a click too.
                     m_NextFireTime = Time.time + m_FireDelay;
-                    MonoSingleton<SoundManager>.Instance.PlayOneShotAtLocation(m_FirePoint.position, m_Click, AudioGroups.SFX);
+                    SoundManager.Instance.PlayOneShotAtLocation(m_FirePoint.position, m_Click, AudioGroups.SFX);
                 }
             }
         }

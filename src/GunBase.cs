@@ -36,11 +36,11 @@ public abstract class GunBase : MonoBehaviour, IFireable
 
     protected GameObject SpawnBullet(Transform firePoint)
     {
-        GameObject bullet = MonoSingleton<ObjectPooler>.Instance.GetPooledObject(OPObjects.Bullet);
+        GameObject bullet = ObjectPooler.Instance.GetPooledObject(OPObjects.Bullet);
 
         if(bullet != null)
         {
-            bullet.transform.SetParent(MonoSingleton<Dustbin>.Instance.transform);
+            bullet.transform.SetParent(Dustbin.Instance.transform);
             bullet.transform.position = firePoint.position;
             bullet.transform.rotation = firePoint.rotation;
             // Player bullets use the PlayerBullet layer; Enemy.SpawnBullet uses "Bullet" for the
@@ -85,7 +85,7 @@ public abstract class GunBase : MonoBehaviour, IFireable
         {
             // The shared ammo bar is updated only for the equipped gun, so other guns never
             // overwrite it.
-            MonoSingleton<GameUI>.Instance.AmmoCount(m_Ammo, m_AmmoMax);
+            GameUI.Instance.AmmoCount(m_Ammo, m_AmmoMax);
         }
     }
 
@@ -94,7 +94,7 @@ public abstract class GunBase : MonoBehaviour, IFireable
         m_Equipped = true;
         gameObject.SetActive(true);
         // Redraws the ammo bar from this gun's count whenever it becomes the active weapon.
-        MonoSingleton<GameUI>.Instance.AmmoCount(m_Ammo, m_AmmoMax);
+        GameUI.Instance.AmmoCount(m_Ammo, m_AmmoMax);
     }
 
     public void Unequip()

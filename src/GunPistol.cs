@@ -24,8 +24,8 @@ public class GunPistol : GunBase
                 {
                     // Ammo is only spent when the pool actually supplies a bullet.
                     m_Ammo -= 1;
-                    MonoSingleton<GameUI>.Instance.AmmoCount(m_Ammo, m_AmmoMax);
-                    MonoSingleton<SoundManager>.Instance.PlayOneShotAtLocation(m_FirePoint.position, m_Gunshot, AudioGroups.SFX);
+                    GameUI.Instance.AmmoCount(m_Ammo, m_AmmoMax);
+                    SoundManager.Instance.PlayOneShotAtLocation(m_FirePoint.position, m_Gunshot, AudioGroups.SFX);
                 }
                 else
                 {
@@ -34,7 +34,7 @@ public class GunPistol : GunBase
             }
             else
             {
-                MonoSingleton<SoundManager>.Instance.PlayOneShotAtLocation(m_FirePoint.position, m_Click, AudioGroups.SFX);
+                SoundManager.Instance.PlayOneShotAtLocation(m_FirePoint.position, m_Click, AudioGroups.SFX);
             }
         }
     }

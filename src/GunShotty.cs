@@ -26,16 +26,16 @@ public class GunShotty : GunBase
                     if (bullet != null)
                     {
                         m_Ammo -= 1;
-                        MonoSingleton<GameUI>.Instance.AmmoCount(m_Ammo, m_AmmoMax);
+                        GameUI.Instance.AmmoCount(m_Ammo, m_AmmoMax);
                     }
                 }
                 // Plays one shot sound per volley from the first fire point, which requires at
                 // least one fire point.
-                MonoSingleton<SoundManager>.Instance.PlayOneShotAtLocation(m_FirePoints[0].position, m_Gunshot, AudioGroups.SFX);
+                SoundManager.Instance.PlayOneShotAtLocation(m_FirePoints[0].position, m_Gunshot, AudioGroups.SFX);
             }
             else
             {
-                MonoSingleton<SoundManager>.Instance.PlayOneShotAtLocation(m_FirePoints[0].position, m_Click, AudioGroups.SFX);
+                SoundManager.Instance.PlayOneShotAtLocation(m_FirePoints[0].position, m_Click, AudioGroups.SFX);
             }
         }
     }

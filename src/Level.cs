@@ -1,4 +1,3 @@
-using GARDAVEL.Helper;
 using UnityEngine;
 
 public class Level : MonoBehaviour
@@ -8,7 +7,7 @@ public class Level : MonoBehaviour
     void Awake()
     {
         // Registers itself as the current level as soon as the level loads.
-        MonoSingleton<LevelManager>.Instance.m_CurrentLevel = this;
+        LevelManager.Instance.m_CurrentLevel = this;
     }
 
     void OnTriggerEnter2D(Collider2D collision)
@@ -16,7 +15,7 @@ public class Level : MonoBehaviour
         if (collision.gameObject.tag == "Player")
         {
             // The player touching this level's trigger asks the level manager to reload.
-            MonoSingleton<LevelManager>.Instance.Reload(true);
+            LevelManager.Instance.Reload(true);
         }
     }
 }

@@ -361,7 +361,7 @@ public class Player : MonoBehaviour, IDamageable
                     m_SpriteRenderer.color = Color.clear;
 
                     //MM: Play the dash right away
-                    MonoSingleton<SoundManager>.Instance.PlayOneShotAtLocation(transform.position, m_DashSFX, AudioGroups.SFX);
+                    SoundManager.Instance.PlayOneShotAtLocation(transform.position, m_DashSFX, AudioGroups.SFX);
 
                     //MM: Change the damagable layer to Dash
                     gameObject.layer = m_DashLayer;
