@@ -60,6 +60,6 @@ public class GameUI : MonoSingleton<GameUI>
     {
         // The left edge moves between x = 0 when empty and the stored x when full, e.g. 5 of 10
         // rounds puts it halfway; a max of 0 gives a NaN position.
-        m_AmmoBar.offsetMin = Vector2.Lerp(new Vector2(0, m_AmmoBarPos.y), m_AmmoBarPos, (float)current/(float)max);
+        m_AmmoBar.offsetMin = Vector2.Lerp(new Vector2(0, m_AmmoBarPos.y), m_AmmoBarPos, (float)current / max);
     }
 }
