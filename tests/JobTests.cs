@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of JOBS.md, played through the example's scenes and commands.
+/// One test a job the game does, played through the example's scenes and commands.
 /// </summary>
 public class JobTests
 {
